@@ -305,9 +305,9 @@ public class MainMenu : MonoBehaviour {
 		async = SceneManager.LoadSceneAsync ("Random3");
 		async.allowSceneActivation = false;
 		while (!async.isDone) {
-			slider2.value = async.progress;
+			slider3.value = async.progress;
 			if (async.progress == 0.9f) {
-				slider2.value = 1f;
+				slider3.value = 1f;
 				async.allowSceneActivation = true;
 			}
 			yield return null;

@@ -71,7 +71,7 @@ public class Player2 : MonoBehaviour {
 					p.playersSet = false;
 				}
 				else if (gameManager.allEnemies[i] != null){
-					gameManager.allEnemies[i].GetComponent<Enemy2>().setDefaultColors();
+					gameManager.allEnemies[i].GetComponent<EnemyGroup>().setDefaultColors();
 				}
 			}
 
@@ -149,7 +149,7 @@ public class Player2 : MonoBehaviour {
 
 	public bool CheckNeighbor(GameObject attacked){
 		for (int i = 0; i < 4; i++){
-			if (gameManager.neighborPositions[attacked.GetComponent<Enemy2>().enemyNum, i] == this.playerNum){
+			if (gameManager.neighborPositions[attacked.GetComponent<EnemyGroup>().enemyNum, i] == this.playerNum){
 				return true;
 			}
 		}

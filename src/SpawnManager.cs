@@ -303,7 +303,7 @@ public class SpawnManager : MonoBehaviour {
                 
                 //2nd most complex: surrounding tiles
                 if (b == 1) {
-                    tilePowers[1] = true;
+                    tilePowers[0] = true;
                     int d = Random.Range(1, 5);
                     if (d == 1) {
                         strengthenTiles = new int[1];

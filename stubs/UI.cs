@@ -1,0 +1,69 @@
+// Stand-in for Unity's UI components (UnityEngine.UI): plain state, and the listeners a scene binds to buttons and toggles.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.UI
+{
+    public class UIEvent
+    {
+        readonly List<Action> calls = new List<Action>();
+        public void AddListener(Action call) { calls.Add(call); }
+        public bool Calls(string method) => calls.Exists(c => c.Method.Name == method);
+        public List<string> Methods() => calls.ConvertAll(c => c.Method.Name);
+        public void Invoke()
+        {
+            foreach (Action c in calls.ToArray())
+            {
+                Engine.Call(c);
+            }
+        }
+    }
+
+    public class Text : Behaviour
+    {
+        public string text = "";
+        public Color color = Color.white;
+        public int fontSize = 14;
+    }
+
+    public class Image : Behaviour
+    {
+        public Color color = Color.white;
+    }
+
+    public class Button : Behaviour
+    {
+        public bool interactable = true;
+        public UIEvent onClick = new UIEvent();
+    }
+
+    public class Toggle : Behaviour
+    {
+        bool on = true;
+        public UIEvent onValueChanged = new UIEvent();
+
+        public bool isOn
+        {
+            get => on;
+            set
+            {
+                if (on != value)
+                {
+                    on = value;
+                    onValueChanged.Invoke();
+                }
+            }
+        }
+    }
+
+    public class Slider : Behaviour
+    {
+        public float value;
+    }
+
+    public class ScrollRect : Behaviour
+    {
+        public Vector2 normalizedPosition;
+        public Vector2 velocity;
+    }
+}
