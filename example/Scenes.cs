@@ -345,9 +345,9 @@ public static class Scenes
         GameObject player = Prefab(player2 ? OldBlock(attacker) : Block(attacker));
         GameObject enemy = Prefab(EnemyBlock(1));
         GameObject tile = Obj("tile");
-        tile.AddComponent<MeshRenderer>();
         tile2 tileScript = tile.AddComponent<tile2>();
         tileScript.defaultMat = new Material("tile");
+        tile.AddComponent<MeshRenderer>().material = tileScript.defaultMat;
         tileScript.highlightMat = new Material("highlight");
         tileScript.player = player;
         tileScript.enemy = enemy;

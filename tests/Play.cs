@@ -10,12 +10,12 @@ public static class Play
 {
     public static void Start(string scene, params (string key, int value)[] prefs)
     {
-        Start(false, scene, prefs);
+        Start(1, false, scene, prefs);
     }
 
-    public static void Start(bool player2, string scene, params (string key, int value)[] prefs)
+    public static void Start(int seed, bool player2, string scene, params (string key, int value)[] prefs)
     {
-        Host.Start(null, 1, null, player2);
+        Host.Start(null, seed, null, player2);
         foreach ((string key, int value) in prefs)
         {
             PlayerPrefs.SetInt(key, value);
