@@ -96,4 +96,26 @@ public class AttackTests
         Assert.Equal(0, gm.turn);
         Assert.False(gm.gameOver);
     }
+
+    [Fact]
+    public void OlderBlocksArePlacedStrengthenedWithGoAndCapture()
+    {
+        Play.Start(1, true, "level1", ("horizontal", 0), ("height", 3), ("aLevel", 2), ("dLevel", 2));
+        GM2 gm = Play.Game;
+        Play.Do("tap 0", "click go");
+        Assert.Equal(1, gm.players[0]);
+        Assert.Equal(0, gm.allPlayers[0].GetComponent<Player2>().playerNum);
+        Play.Do("tap 1", "tap 0");
+        Assert.Equal("player2", gm.strengthenPlayer.name);
+        Play.Do("click go", "tap 2", "tap 0", "click go");
+        Assert.Equal(3, gm.players[0]);
+        Assert.True(gm.allPlayers[0].transform.parent.Find("player3").gameObject.activeSelf);
+        Play.Do("tap 1", "tap 0", "tap 0");
+        Assert.Equal(2, gm.totalAttacks);
+        Assert.Equal(1, gm.players[0]);
+        Play.Do("tap 1");
+        Assert.Equal(2, gm.players[1]);
+        Assert.Equal(1, gm.allPlayers[1].GetComponent<Player2>().playerNum);
+        Assert.False(gm.attackMode);
+    }
 }

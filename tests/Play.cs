@@ -42,6 +42,16 @@ public static class Play
         return prefs.ToArray();
     }
 
+    /* runs frames until what is seen holds, for at most the given game time */
+    public static bool Soon(System.Func<bool> seen, float seconds = 3)
+    {
+        for (float t = 0; t < seconds && !seen(); t += Host.Step)
+        {
+            Engine.Frame(Host.Step);
+        }
+        return seen();
+    }
+
     public static T Find<T>() => Engine.FindAll<T>()[0];
 
     public static GM2 Game => Engine.FindAll<GM2>().Find(g => g.enabled);
