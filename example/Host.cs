@@ -113,7 +113,10 @@ public static class Host
                 target = b.gameObject;
             }
         }
-        Engine.SendMessage(target, "OnMouseDown");
+        foreach (string message in new[] { "OnMouseOver", "OnMouseDown", "OnMouseExit" })
+        {
+            Engine.SendMessage(target, message);
+        }
         return "";
     }
 

@@ -53,7 +53,7 @@ public class MenuTests
     [Fact]
     public void RandomHelpIsShownThreeTimesBeforeARandomBoardLoadsWithItsBar()
     {
-        Play.Start("MainMenu", ("tutShown", 1), ("randomUnlock", 1));
+        Play.Start(2, false, "MainMenu", ("tutShown", 1), ("randomUnlock", 1));
         for (int i = 1; i <= 3; i++)
         {
             Play.Do("click loadRandom");
@@ -63,11 +63,10 @@ public class MenuTests
         }
         Play.Do("click loadRandom");
         Assert.False(Play.Open("randomHelp"));
-        int screen = Play.Open("loadingScreen1") ? 1 : Play.Open("loadingScreen2") ? 2 : 3;
-        MainMenu menu = Play.Find<MainMenu>();
-        Assert.True(new[] { menu.slider1, menu.slider2, menu.slider3 }[screen - 1].value > 0);
+        Assert.True(Play.Open("loadingScreen3"));
+        Assert.True(Play.Find<MainMenu>().slider3.value > 0);
         Play.Do("wait 2");
-        Assert.Equal("Random" + screen, Play.Scene);
+        Assert.Equal("Random3", Play.Scene);
     }
 
     [Fact]
