@@ -208,5 +208,18 @@ public static class Host
             }
             s.AppendLine(row.ToString().TrimEnd());
         }
+        List<string> colours = new List<string>();
+        for (int n = 0; n < spawn.allTiles.Length; n++)
+        {
+            MeshRenderer tile = spawn.allTiles[n] == null ? null : spawn.allTiles[n].GetComponent<MeshRenderer>();
+            if (tile != null && tile.material.name != "tile")
+            {
+                colours.Add(n + " " + tile.material.name);
+            }
+        }
+        if (colours.Count > 0)
+        {
+            s.AppendLine("tile colours: " + string.Join(", ", colours));
+        }
     }
 }

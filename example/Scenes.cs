@@ -474,7 +474,7 @@ public static class Scenes
         playerScript.playerMat = new Material("player");
         playerScript.highlightMat = new Material("highlight");
         GameObject tile = Obj("tile");
-        tile.AddComponent<MeshRenderer>();
+        tile.AddComponent<MeshRenderer>().material = new Material("tile");
         tile tileScript = tile.AddComponent<tile>();
         tileScript.player = Prefab(player);
         tileScript.enemy = Prefab(enemy);
