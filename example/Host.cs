@@ -66,7 +66,7 @@ public static class Host
             case "tap":
                 return Tap(int.Parse(arg));
             case "click":
-                Button button = Engine.FindAll<Button>().Find(b => b.interactable && b.onClick.Calls(arg));
+                Button button = Engine.FindAll<Button>().Find(b => b.interactable && b.onClick.Methods().Contains(arg));
                 if (button == null)
                 {
                     return "no button for " + arg + "\n";

@@ -84,7 +84,12 @@ public static class Scenes
         return go;
     }
 
-    static Slider SliderIn(GameObject parent) => Obj("slider", parent).AddComponent<Slider>();
+    static GameObject Loading(string name, out Slider slider)
+    {
+        GameObject screen = Panel(name);
+        slider = Obj("slider", screen).AddComponent<Slider>();
+        return screen;
+    }
 
     static GameObject Prefab(GameObject root)
     {
@@ -109,12 +114,9 @@ public static class Scenes
         MainMenu menu = go.AddComponent<MainMenu>();
         go.AddComponent<AudioSource>();
         menu.buttonClip = new AudioClip("button");
-        menu.loadingScreen1 = Panel("loadingScreen1");
-        menu.slider1 = SliderIn(menu.loadingScreen1);
-        menu.loadingScreen2 = Panel("loadingScreen2");
-        menu.slider2 = SliderIn(menu.loadingScreen2);
-        menu.loadingScreen3 = Panel("loadingScreen3");
-        menu.slider3 = SliderIn(menu.loadingScreen3);
+        menu.loadingScreen1 = Loading("loadingScreen1", out menu.slider1);
+        menu.loadingScreen2 = Loading("loadingScreen2", out menu.slider2);
+        menu.loadingScreen3 = Loading("loadingScreen3", out menu.slider3);
         menu.randomPanel = Panel("randomPanel");
         Label("lockedText", "Complete all levels to unlock random mode", menu.randomPanel);
         Btn("close", menu.closeRandom, menu.randomPanel);
@@ -183,12 +185,9 @@ public static class Scenes
             levels.levelButtons[i] = Btn("level" + i, (Action)Delegate.CreateDelegate(typeof(Action), levels, "loadLevel" + i), levels.scrollView);
             levels.levelButtons[i].AddComponent<Image>();
         }
-        levels.loadingScreen1 = Panel("loadingScreen1");
-        levels.slider1 = SliderIn(levels.loadingScreen1);
-        levels.loadingScreen2 = Panel("loadingScreen2");
-        levels.slider2 = SliderIn(levels.loadingScreen2);
-        levels.loadingScreen3 = Panel("loadingScreen3");
-        levels.slider3 = SliderIn(levels.loadingScreen3);
+        levels.loadingScreen1 = Loading("loadingScreen1", out levels.slider1);
+        levels.loadingScreen2 = Loading("loadingScreen2", out levels.slider2);
+        levels.loadingScreen3 = Loading("loadingScreen3", out levels.slider3);
         levels.resetPanel = Panel("resetPanel");
         Label("question", "Reset all progress?", levels.resetPanel);
         Btn("yes", levels.resetPrefs, levels.resetPanel);
@@ -209,12 +208,9 @@ public static class Scenes
         levels.randomHelpPanel = Panel("randomHelpPanel");
         Label("help", "Every random board has its own size, tiles and enemy", levels.randomHelpPanel);
         Btn("play", levels.playRandom, levels.randomHelpPanel);
-        levels.adScreen1 = Panel("adScreen1");
-        levels.adSlider1 = SliderIn(levels.adScreen1);
-        levels.adScreen2 = Panel("adScreen2");
-        levels.adSlider2 = SliderIn(levels.adScreen2);
-        levels.adScreen3 = Panel("adScreen3");
-        levels.adSlider3 = SliderIn(levels.adScreen3);
+        levels.adScreen1 = Loading("adScreen1", out levels.adSlider1);
+        levels.adScreen2 = Loading("adScreen2", out levels.adSlider2);
+        levels.adScreen3 = Loading("adScreen3", out levels.adSlider3);
         Btn("reset", levels.openResetPanel);
         Btn("mainMenu", levels.mainMenu);
     }

@@ -19,14 +19,12 @@ namespace UnityEngine
         internal static readonly List<Object> destroyQueue = new List<Object>();
         internal static readonly List<Timed> invokes = new List<Timed>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        public static readonly List<string> errors = new List<string>();
-        public static int frameCount;
+        static int frameCount;
 
         public static void Reset()
         {
             Clear();
             Time.time = Time.unscaledTime = 0;
-            errors.Clear();
             PlayerPrefs.DeleteAll();
             AndroidJavaObject.movedToBack = 0;
             Advertisements.Advertisement.shown.Clear();
@@ -150,7 +148,7 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                Report(e);
+                Debug.LogException(e);
                 more = false;
             }
             if (!more)
@@ -227,7 +225,7 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                Report(e.InnerException);
+                Debug.LogException(e.InnerException);
                 return null;
             }
         }
@@ -240,15 +238,10 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                Report(e);
+                Debug.LogException(e);
             }
         }
 
-        static void Report(Exception e)
-        {
-            errors.Add(e.ToString());
-            Debug.LogException(e);
-        }
 
         internal static GameObject Clone(GameObject original)
         {

@@ -169,7 +169,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public Transform Find(string n) => children.Find(c => c.gameObject.name == n);
     }

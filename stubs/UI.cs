@@ -8,7 +8,6 @@ namespace UnityEngine.UI
     {
         readonly List<Action> calls = new List<Action>();
         public void AddListener(Action call) { calls.Add(call); }
-        public bool Calls(string method) => calls.Exists(c => c.Method.Name == method);
         public List<string> Methods() => calls.ConvertAll(c => c.Method.Name);
         public void Invoke()
         {

@@ -17,7 +17,6 @@ namespace UnityEngine
             return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
         }
         public static float SqrMagnitude(Vector2 v) => v.x * v.x + v.y * v.y;
-        public override string ToString() => $"({x:0.00}, {y:0.00})";
     }
 
     public struct Vector3
