@@ -50,7 +50,15 @@ public static class Host
     public static string Do(string line)
     {
         string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        string said = words.Length == 0 ? "" : Execute(words);
+        string said;
+        try
+        {
+            said = words.Length == 0 ? "" : Execute(words);
+        }
+        catch (FormatException)
+        {
+            said = Execute(new[] { "help" });
+        }
         if (words.Length > 0 && words[0] != "wait")
         {
             Engine.Run(2, Step);
