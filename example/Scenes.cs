@@ -361,6 +361,11 @@ public static class Scenes
             gm.enemyPowers[random - 1] = true;
             gm.enemyPowers[random + 1] = random > 1;
         }
+        else if (level == 2)
+        {
+            gm.enemyPowers[0] = true;
+            gm.enemyPowers[1] = true;
+        }
         else if (!tutorial)
         {
             gm.enemyPowers[level % 5] = true;

@@ -295,6 +295,7 @@ public class EnemyGroup : MonoBehaviour
                                 gameManager.strengthenPlayer.transform.parent.GetComponent<BoxCollider>().size -= new Vector3(0, 0.51f, 0);
                                 gameManager.strengthenPlayer.transform.parent.GetComponent<BoxCollider>().center -= new Vector3(0, 0.25f, 0);
                                 gameManager.strengthenPlayer.SetActive(false);
+                                gameManager.strengthenPlayer = null;
                             }
                             gameManager.buildMode = false;
                             gameManager.attackMode = true;

@@ -104,6 +104,7 @@ public class GM2 : MonoBehaviour
         if (randomize && boardSet && !boardReady)
         {
             setBoard();
+            PlayerPrefs.SetInt("Rnd_reset", 0);
         }
         if (turn == 1 && !enemyTurnStarted && !gameOver && boardReady)
         {
@@ -246,6 +247,27 @@ public class GM2 : MonoBehaviour
             players[n] = 1;
             allPlayers[n] = newPlayer;
             newPlayer = null;
+            tilePower(n, true);
+            if (playerPowers[0])
+            {
+                checkHorizontal(n, true);
+            }
+            if (playerPowers[1])
+            {
+                checkVertical(n, true);
+            }
+            if (playerPowers[2])
+            {
+                checkDiagonal(n, true);
+            }
+            if (playerPowers[3])
+            {
+                checkSquare(n, true);
+            }
+            if (playerPowers[4])
+            {
+                lAttack(true, n);
+            }
         }
         else if (strengthenPlayer != null)
         {
@@ -258,30 +280,21 @@ public class GM2 : MonoBehaviour
             goPressed = false;
             return;
         }
-        tilePower(n, true);
-        if (playerPowers[0])
-        {
-            checkHorizontal(n, true);
-        }
-        if (playerPowers[1])
-        {
-            checkVertical(n, true);
-        }
-        if (playerPowers[2])
-        {
-            checkDiagonal(n, true);
-        }
-        if (playerPowers[3])
-        {
-            checkSquare(n, true);
-        }
-        if (playerPowers[4])
-        {
-            lAttack(true, n);
-        }
         playerTurnOver = true;
         buildMode = false;
         goPressed = false;
+        if (boardFilled())
+        {
+            winPanel();
+        }
+        else
+        {
+            turn = 1;
+        }
+    }
+
+    private bool boardFilled()
+    {
         int count = 0;
         for (int i = 0; i < numTiles; i++)
         {
@@ -290,14 +303,7 @@ public class GM2 : MonoBehaviour
                 count++;
             }
         }
-        if (count == numTiles - spawnManager.deleteTiles.GetLength(0))
-        {
-            winPanel();
-        }
-        else
-        {
-            turn = 1;
-        }
+        return count == numTiles - spawnManager.deleteTiles.GetLength(0);
     }
 
     //cancels the pending block, strengthen or attack
@@ -498,6 +504,11 @@ public class GM2 : MonoBehaviour
     {
         turn = 0;
         enemyTurnStarted = false;
+        if (boardFilled())
+        {
+            winPanel();
+            return;
+        }
         for (int i = 0; i < numTiles; i++)
         {
             if (isEmpty(i) || (players[i] > 0 && players[i] < maxHtPlayer[i]) || (enemies[i] > 0 && besidePlayer(i, 2)))
@@ -529,7 +540,6 @@ public class GM2 : MonoBehaviour
         {
             PlayerPrefs.SetInt("score", PlayerPrefs.GetInt("score") + 1);
             PlayerPrefs.SetInt("highscore", System.Math.Max(PlayerPrefs.GetInt("score"), PlayerPrefs.GetInt("highscore")));
-            PlayerPrefs.SetInt("Rnd_reset", 0);
             return;
         }
         PlayerPrefs.SetInt("completed" + level, 2);
@@ -835,7 +845,11 @@ public class GM2 : MonoBehaviour
         hidden = !hidden;
         for (int i = 0; i < numTiles; i++)
         {
-            if (allPlayers[i] != null)
+            if (allPlayers[i] != null && allPlayers[i].GetComponent<Player2>() != null)
+            {
+                allPlayers[i].transform.parent.gameObject.SetActive(!hidden);
+            }
+            else if (allPlayers[i] != null)
             {
                 allPlayers[i].SetActive(!hidden);
             }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 public class TTT : MonoBehaviour
 {
@@ -19,6 +20,10 @@ public class TTT : MonoBehaviour
             gameManager.gameOver = true;
             gameManager.turn = 0;
             gameManager.modeText.text = isPlayer ? "YOU WIN!" : "YOU LOST";
+            gameManager.buildButton.GetComponent<Button>().interactable = false;
+            gameManager.attackButton.GetComponent<Button>().interactable = false;
+            gameManager.undoButton.GetComponent<Button>().interactable = false;
+            gameManager.startButton.GetComponent<Button>().interactable = false;
         }
     }
 

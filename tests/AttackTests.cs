@@ -30,7 +30,7 @@ public class AttackTests
         Assert.True(attacker == null);
         Assert.False(gm.attackMode);
 
-        Play.Do("tap 1", "tap 0", "tap 1");
+        Play.Do("tap 0", "tap 1", "tap 0", "tap 1", "click go");
         Assert.Equal(1, gm.players[0]);
         Assert.Equal(2, gm.enemies[1]);
         Assert.True(gm.playerTurnOver);
@@ -100,22 +100,26 @@ public class AttackTests
     [Fact]
     public void OlderBlocksArePlacedStrengthenedWithGoAndCapture()
     {
-        Play.Start(1, true, "level1", ("horizontal", 0), ("height", 3), ("aLevel", 2), ("dLevel", 2));
+        Play.Start(3, true, "level1", ("horizontal", 1), ("vertical", 1), ("height", 4), ("aLevel", 5), ("dLevel", 2));
         GM2 gm = Play.Game;
         Play.Do("tap 0", "click go");
         Assert.Equal(1, gm.players[0]);
         Assert.Equal(0, gm.allPlayers[0].GetComponent<Player2>().playerNum);
         Play.Do("tap 1", "tap 0");
         Assert.Equal("player2", gm.strengthenPlayer.name);
-        Play.Do("click go", "tap 2", "tap 0", "click go");
+        Play.Do("click go", "tap 1", "click go");
         Assert.Equal(3, gm.players[0]);
         Assert.True(gm.allPlayers[0].transform.parent.Find("player3").gameObject.activeSelf);
-        Play.Do("tap 1", "tap 0", "tap 0");
+        Play.Do("tap 2", "tap 0", "tap 0");
         Assert.Equal(2, gm.totalAttacks);
         Assert.Equal(1, gm.players[0]);
-        Play.Do("tap 1");
-        Assert.Equal(2, gm.players[1]);
-        Assert.Equal(1, gm.allPlayers[1].GetComponent<Player2>().playerNum);
+        Play.Do("tap 2");
+        Assert.Equal(2, gm.players[2]);
+        Assert.Equal(2, gm.allPlayers[2].GetComponent<Player2>().playerNum);
         Assert.False(gm.attackMode);
+        Play.Do("tap 3", "tap 1", "tap 2", "tap 3");
+        Assert.True(Play.Open("winPanel"));
+        Play.Do("click hideBlocks");
+        Assert.False(gm.allPlayers[3].transform.parent.Find("player2").gameObject.activeInHierarchy);
     }
 }

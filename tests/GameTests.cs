@@ -41,6 +41,7 @@ public class GameTests
         Play.Do("click menu", "click resetLevel");
         spawn = Play.Find<SpawnManager>();
         Assert.Equal("Random2", Play.Scene);
+        Assert.Equal(0, PlayerPrefs.GetInt("Rnd_reset"));
         Assert.Equal(board, new object[] { spawn.numRows, spawn.numCols, spawn.pHt, spawn.eHt, spawn.deleteTiles, spawn.strengthenTiles, spawn.sNeighborTiles, spawn.restrictTiles });
 
         Play.Start("Random1", ("horizontal", 0), ("Rnd_reset", 1), ("Rnd_boardType", 4), ("Rnd_pHt", 3), ("Rnd_eHt", 4));

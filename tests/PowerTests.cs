@@ -31,10 +31,12 @@ public class PowerTests
     [Fact]
     public void SpecialTilesActAndTheirDiscoveryIsKept()
     {
-        Play.Start("level4", ("horizontal", 0), ("height", 3));
+        Play.Start("level4", ("horizontal", 0), ("height", 4));
         GM2 gm = Play.Game;
         Play.Do("click closeTip", "tap 4", "tap 4");
         Assert.Equal(2, gm.players[4]);
+        Play.Do("tap 4", "tap 4");
+        Assert.Equal(3, gm.players[4]);
         Assert.Equal(1, PlayerPrefs.GetInt("t4_4"));
         Assert.Equal("yellow", Play.Find<SpawnManager>().allTiles[4].GetComponent<MeshRenderer>().material.name);
 

@@ -62,6 +62,7 @@ public class PrototypeTests
         Play.Do("click build", "tap 4", "click build", "tap 0", "click build", "tap 2", "click build", "tap 3");
         Assert.Equal(new[] { 1, 1, 1 }, new[] { gm.enemies[6], gm.enemies[7], gm.enemies[8] });
         Assert.Equal("YOU LOST", gm.modeText.text);
+        Assert.False(gm.buildButton.GetComponent<Button>().interactable);
     }
 
     [Fact]

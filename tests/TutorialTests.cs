@@ -63,10 +63,11 @@ public class TutorialTests
         Assert.NotNull(Play.Game.newPlayer);
 
         Play.Start("level2", ("horizontal", 0), ("height", 2), ("completed1", 2));
-        Play.Game.attackState = 4;
-        Play.Game.turn = 1;
-        Play.Do("wait 3");
+        Play.Do("tap 0", "tap 0", "tap 1", "tap 1");
         Assert.True(Play.Open("tip"));
+        Play.Start("level2", ("horizontal", 0), ("height", 2), ("completed1", 2));
+        Play.Do("tap 0", "tap 0", "tap 2", "tap 2");
+        Assert.True(Play.Open("tip2"));
 
         Play.Start("level9", ("horizontal", 0), ("height", 2));
         Assert.True(Play.Open("tip"));
