@@ -150,11 +150,22 @@ public static class Host
         {
             Board(s, gm.players, gm.enemies, gm.turn, n => n == gm.newPlayerPosition && gm.newPlayer != null ? "p" : n == gm.strengthenPlayerPosition && gm.strengthenPlayer != null ? "+" : gm.attacked != null && gm.attacked.GetComponent<EnemyGroup>().enemyNum == n ? "<" + gm.totalAttacks : "");
             s.AppendLine("flags:" + (gm.buildMode ? " build" : "") + (gm.attackMode ? " attack" : "") + (gm.hidden ? " hidden" : "") + (gm.gameOver ? " game-over" : ""));
+            s.AppendLine("camera size: " + Engine.FindAll<Camera>()[0].orthographicSize);
         }
         else if (prototype.Count > 0 && prototype[0].players != null)
         {
             Board(s, prototype[0].players, prototype[0].enemies, prototype[0].turn, n => "");
             s.AppendLine("flags:" + (prototype[0].buildMode ? " build" : "") + (prototype[0].attackMode ? " attack" : "") + (prototype[0].gameOver ? " game-over" : ""));
+        }
+        foreach (Scroller pages in Engine.FindAll<Scroller>())
+        {
+            GameObject[] indicators = { pages.indicator1, pages.indicator2, pages.indicator3 };
+            s.AppendLine("page: " + (pages.currentPage + 1) + " of " + pages.pageCount + ", indicators on: " + string.Join(" ", Array.FindAll(new[] { 1, 2, 3 }, i => indicators[i - 1].activeSelf)));
+        }
+        List<MMAnim> blocks = Engine.FindAll<MMAnim>();
+        if (blocks.Count > 0)
+        {
+            s.AppendLine("menu blocks up: " + string.Join(" ", blocks.ConvertAll(b => b.ht)));
         }
         foreach (Text t in Engine.FindAll<Text>())
         {

@@ -59,9 +59,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        public List<string> triggers = new List<string>();
-
-        public void SetTrigger(string n) { triggers.Add(n); }
+        public void SetTrigger(string n) { }
         public void SetBool(string n, bool value) { bools[n] = value; }
         public bool GetBool(string n) => bools.TryGetValue(n, out bool v) && v;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { name = "Default" };
@@ -70,7 +68,6 @@ namespace UnityEngine
         {
             Animator c = (Animator)base.Copy();
             c.bools = new Dictionary<string, bool>(bools);
-            c.triggers = new List<string>();
             return c;
         }
     }

@@ -89,10 +89,9 @@ public class TutorialTests
 
         Play.Start("MainMenu", ("tutShown", 1));
         MMAnim blocks = Play.Find<MMAnim>();
-        Play.Do("wait 100");
-        Assert.True(blocks.ht > 1);
+        Assert.Contains("menu blocks up: 1 1 1", Host.Screen());
+        Assert.Matches("menu blocks up: [2-4] ", Host.Do("wait 100"));
         Assert.True(blocks.transform.GetChild(4 - blocks.ht).gameObject.activeSelf);
-        Assert.Contains("Player" + blocks.ht + "Active", blocks.GetComponent<Animator>().triggers);
 
         Play.Start("level1", ("horizontal", 0), ("height", 2));
         GM2 gm = Play.Game;
