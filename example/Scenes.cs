@@ -352,7 +352,7 @@ public static class Scenes
         GameObject controller = Obj("GameController");
         controller.tag = "GameController";
         GM2 gm = controller.AddComponent<GM2>();
-        controller.AddComponent<AudioSource>().clip = new AudioClip("music");
+        controller.AddComponent<AudioSource>();
         gm.level = level;
         gm.randomize = random > 0;
         gm.enemyPowers = new bool[5];

@@ -138,16 +138,18 @@ public class GM2 : MonoBehaviour
             maxHtEnemy[i] = spawnManager.eHt;
             //right, left, up, down
             int index = 0;
-            foreach (int n in new int[] { tileAt(i, 0, 1), tileAt(i, 0, -1), tileAt(i, 1, 0), tileAt(i, -1, 0) })
+            int[] around = { tileAt(i, 0, 1), tileAt(i, 0, -1), tileAt(i, 1, 0), tileAt(i, -1, 0) };
+            for (int j = 0; j < 4; j++)
             {
-                if (n != -1)
+                if (around[j] != -1)
                 {
-                    neighborPositions[i, index++] = n;
+                    neighborPositions[i, index] = around[j];
+                    index++;
                 }
             }
-            for (; index < 4; index++)
+            for (int j = index; j < 4; j++)
             {
-                neighborPositions[i, index] = -1;
+                neighborPositions[i, j] = -1;
             }
         }
         //the tutorials with attacks start with their blocks placed in the scene
@@ -409,21 +411,53 @@ public class GM2 : MonoBehaviour
         }
     }
 
-    private int pick(System.Predicate<int> possible, System.Predicate<int> preferred)
+    /* moves: 0 add, 1 strengthen, 2 attack; a random tile where the move is possible, preferred tiles first */
+    private int pick(int move)
     {
         int[] options = new int[numTiles];
         int count = 0;
-        for (int tier = 0; tier < 2 && count == 0; tier++)
+        for (int tier = 0; tier < 2; tier++)
         {
             for (int i = 0; i < numTiles; i++)
             {
-                if (possible(i) && (tier == 1 || preferred(i)))
+                if (possible(move, i) && (tier == 1 || preferred(move, i)))
                 {
-                    options[count++] = i;
+                    options[count] = i;
+                    count++;
                 }
             }
+            if (count > 0)
+            {
+                return options[Random.Range(0, count)];
+            }
         }
-        return count > 0 ? options[Random.Range(0, count)] : -1;
+        return -1;
+    }
+
+    private bool possible(int move, int i)
+    {
+        if (move == 0)
+        {
+            return isEmpty(i);
+        }
+        if (move == 1)
+        {
+            return enemies[i] > 0 && enemies[i] < maxHtEnemy[i];
+        }
+        return players[i] > 0 && spareStrength(i) > 0 && wins(spareStrength(i), players[i], enemyAttackLevel, PlayerPrefs.GetInt("dLevel", 1));
+    }
+
+    private bool preferred(int move, int i)
+    {
+        if (move == 0)
+        {
+            return !besidePlayer(i, 1);
+        }
+        if (move == 1)
+        {
+            return besidePlayer(i, enemies[i]);
+        }
+        return true;
     }
 
     private int spareStrength(int n)
@@ -436,12 +470,12 @@ public class GM2 : MonoBehaviour
                 spare += enemies[neighborPositions[n, j]] - 1;
             }
         }
-        return System.Math.Min(spare, spawnManager.eHt);
+        return Mathf.Min(spare, spawnManager.eHt);
     }
 
     private void enemyTurn()
     {
-        int n = pick(isEmpty, i => !besidePlayer(i, 1));
+        int n = pick(0);
         if (n != -1)
         {
             addEnemyTo = n;
@@ -450,7 +484,7 @@ public class GM2 : MonoBehaviour
             StartCoroutine(endEnemyTurn(n));
             return;
         }
-        n = pick(i => enemies[i] > 0 && enemies[i] < maxHtEnemy[i], i => besidePlayer(i, enemies[i]));
+        n = pick(1);
         if (n != -1)
         {
             allEnemies[n].GetComponent<EnemyGroup>().strengthen();
@@ -458,7 +492,7 @@ public class GM2 : MonoBehaviour
             StartCoroutine(endEnemyTurn(-1));
             return;
         }
-        n = pick(i => players[i] > 0 && spareStrength(i) > 0 && wins(spareStrength(i), players[i], enemyAttackLevel, PlayerPrefs.GetInt("dLevel", 1)), i => true);
+        n = pick(2);
         if (n == -1)
         {
             startPlayerTurn();
@@ -471,7 +505,7 @@ public class GM2 : MonoBehaviour
             int e = neighborPositions[n, j];
             if (enemies[e] > 1 && left > 0)
             {
-                int taken = System.Math.Min(enemies[e] - 1, left);
+                int taken = Mathf.Min(enemies[e] - 1, left);
                 enemies[e] -= taken;
                 left -= taken;
                 allEnemies[e].GetComponent<EnemyGroup>().resetHt();
@@ -539,7 +573,7 @@ public class GM2 : MonoBehaviour
         if (randomize)
         {
             PlayerPrefs.SetInt("score", PlayerPrefs.GetInt("score") + 1);
-            PlayerPrefs.SetInt("highscore", System.Math.Max(PlayerPrefs.GetInt("score"), PlayerPrefs.GetInt("highscore")));
+            PlayerPrefs.SetInt("highscore", Mathf.Max(PlayerPrefs.GetInt("score"), PlayerPrefs.GetInt("highscore")));
             return;
         }
         PlayerPrefs.SetInt("completed" + level, 2);
@@ -565,10 +599,24 @@ public class GM2 : MonoBehaviour
         return true;
     }
 
+    private int[] sideOf(bool isPlayer)
+    {
+        if (isPlayer)
+        {
+            return players;
+        }
+        return enemies;
+    }
+
     private void gain(int n, bool isPlayer)
     {
-        int[] side = isPlayer ? players : enemies;
-        if (side[n] < (isPlayer ? maxHtPlayer[n] : maxHtEnemy[n]))
+        int[] side = sideOf(isPlayer);
+        int max = maxHtEnemy[n];
+        if (isPlayer)
+        {
+            max = maxHtPlayer[n];
+        }
+        if (side[n] < max)
         {
             side[n]++;
             refresh(n, isPlayer);
@@ -593,26 +641,26 @@ public class GM2 : MonoBehaviour
 
     public void checkHorizontal(int n, bool isPlayer)
     {
-        boost(n, isPlayer, 0, tileAt(n, 0, -1), tileAt(n, 0, 1));
+        boost(n, isPlayer, 0, new int[] { tileAt(n, 0, -1), tileAt(n, 0, 1) });
     }
 
     public void checkVertical(int n, bool isPlayer)
     {
-        boost(n, isPlayer, 1, tileAt(n, -1, 0), tileAt(n, 1, 0));
+        boost(n, isPlayer, 1, new int[] { tileAt(n, -1, 0), tileAt(n, 1, 0) });
     }
 
     public void checkDiagonal(int n, bool isPlayer)
     {
         if (!restricted(n))
         {
-            boost(n, isPlayer, 2, tileAt(n, -1, -1), tileAt(n, -1, 1), tileAt(n, 1, -1), tileAt(n, 1, 1));
+            boost(n, isPlayer, 2, new int[] { tileAt(n, -1, -1), tileAt(n, -1, 1), tileAt(n, 1, -1), tileAt(n, 1, 1) });
         }
     }
 
     //the block and each same-side block on the given tiles gain 1
-    private void boost(int n, bool isPlayer, int power, params int[] tiles)
+    private void boost(int n, bool isPlayer, int power, int[] tiles)
     {
-        int[] side = isPlayer ? players : enemies;
+        int[] side = sideOf(isPlayer);
         bool used = false;
         foreach (int t in tiles)
         {
@@ -631,7 +679,7 @@ public class GM2 : MonoBehaviour
 
     public void checkSquare(int n, bool isPlayer)
     {
-        int[] side = isPlayer ? players : enemies;
+        int[] side = sideOf(isPlayer);
         bool used = false;
         foreach (int[] square in squares(n))
         {
@@ -652,12 +700,20 @@ public class GM2 : MonoBehaviour
 
     public void lAttack(bool isPlayer, int n)
     {
-        int[] side = isPlayer ? players : enemies;
-        int[] other = isPlayer ? enemies : players;
+        int[] side = sideOf(isPlayer);
+        int[] other = sideOf(!isPlayer);
         bool used = false;
         foreach (int[] square in squares(n))
         {
-            if (count(square, side) == 3 && count(square, other) == 1 && !System.Array.Exists(square, restricted))
+            bool open = true;
+            for (int k = 0; k < 4; k++)
+            {
+                if (restricted(square[k]))
+                {
+                    open = false;
+                }
+            }
+            if (open && count(square, side) == 3 && count(square, other) == 1)
             {
                 foreach (int t in square)
                 {
@@ -758,11 +814,15 @@ public class GM2 : MonoBehaviour
         {
             gain(n, isPlayer);
         }
-        for (int j = 0; kind == 1 && j < 4 && neighborPositions[n, j] != -1; j++)
+        if (kind == 1)
         {
-            if ((isPlayer ? players : enemies)[neighborPositions[n, j]] > 0)
+            int[] side = sideOf(isPlayer);
+            for (int j = 0; j < 4 && neighborPositions[n, j] != -1; j++)
             {
-                gain(neighborPositions[n, j], isPlayer);
+                if (side[neighborPositions[n, j]] > 0)
+                {
+                    gain(neighborPositions[n, j], isPlayer);
+                }
             }
         }
         if (level >= 0 && !randomize)

@@ -15,7 +15,12 @@ public class TTT : MonoBehaviour
     //ends the game when the block on tile n completes a line of its side
     public void checkTTT(int n, bool isPlayer)
     {
-        if (completesLine(isPlayer ? gameManager.players : gameManager.enemies, n))
+        int[] side = gameManager.enemies;
+        if (isPlayer)
+        {
+            side = gameManager.players;
+        }
+        if (completesLine(side, n))
         {
             gameManager.gameOver = true;
             gameManager.turn = 0;
@@ -55,7 +60,8 @@ public class TTT : MonoBehaviour
         {
             if (gameManager.players[i] == 0 && gameManager.enemies[i] == 0 && (line == null || completesLine(line, i)))
             {
-                options[count++] = i;
+                options[count] = i;
+                count++;
             }
         }
         return count > 0 ? options[Random.Range(0, count)] : -1;
@@ -69,10 +75,22 @@ public class TTT : MonoBehaviour
         bool inRow = true, inCol = true, inDiagonal = row == col, inAntiDiagonal = row + col == size - 1;
         for (int i = 0; i < size; i++)
         {
-            inRow &= i == col || side[row * size + i] > 0;
-            inCol &= i == row || side[i * size + col] > 0;
-            inDiagonal &= i == row || side[i * size + i] > 0;
-            inAntiDiagonal &= i == row || side[i * size + size - 1 - i] > 0;
+            if (i != col && side[row * size + i] == 0)
+            {
+                inRow = false;
+            }
+            if (i != row && side[i * size + col] == 0)
+            {
+                inCol = false;
+            }
+            if (i != row && side[i * size + i] == 0)
+            {
+                inDiagonal = false;
+            }
+            if (i != row && side[i * size + size - 1 - i] == 0)
+            {
+                inAntiDiagonal = false;
+            }
         }
         return inRow || inCol || inDiagonal || inAntiDiagonal;
     }

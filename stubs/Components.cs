@@ -35,7 +35,6 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public bool isPlaying;
         public List<AudioClip> played = new List<AudioClip>();
 

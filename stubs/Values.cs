@@ -50,6 +50,8 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Min(float a, float b) => Math.Min(a, b);
+        public static int Min(int a, int b) => Math.Min(a, b);
+        public static int Max(int a, int b) => Math.Max(a, b);
         public static float Abs(float f) => Math.Abs(f);
     }
 

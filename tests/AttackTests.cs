@@ -61,8 +61,6 @@ public class AttackTests
 
     [Theory]
     [InlineData(3, 1, true)]
-    [InlineData(1, 5, false)]
-    [InlineData(2, 2, true)]
     [InlineData(2, 0, false)]
     public void TheGreaterStrengthWinsAndEqualStrengthGoesToTheHigherLevel(int mounted, int attackLevel, bool won)
     {

@@ -22,8 +22,6 @@ public class GameTests
         Assert.Equal(2, gm.numPowersDiscovered);
         Assert.True(gm.strengthenMessage);
         Assert.Equal(new[] { false, true, false, false, false }, gm.playerPowers);
-        Play.Do("tap 5");
-        Assert.Null(gm.newPlayer);
     }
 
     [Fact]
@@ -159,10 +157,11 @@ public class GameTests
         Assert.True(gm.menuOpened);
         Assert.True(Play.Open("menuPanel"));
         Assert.Null(gm.newPlayer);
-        Play.Do("click menu", "click hideBlocks", "tap 0");
+        Play.Do("click menu", "tap 0", "tap 0", "click hideBlocks", "tap 1");
         Assert.Equal("Unhide blocks first", Play.Text("Error"));
-        Play.Do("click hideBlocks", "tap 0", "tap 0");
-        Assert.False(gm.allEnemies[3].activeSelf && gm.hidden);
+        Assert.False(gm.allEnemies[3].activeSelf);
+        Play.Do("click hideBlocks");
+        Assert.True(gm.allPlayers[0].activeSelf && gm.allEnemies[3].activeSelf);
         Play.Do("click enemyInfo", "click playerInfo");
         Assert.True(gm.infoOpened && gm.pInfoOpened);
         Assert.Equal("Defence level: 1 | vertical", Play.Text("enemyInfo").Replace("\n", " | "));

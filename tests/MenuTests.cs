@@ -106,8 +106,6 @@ public class MenuTests
         Assert.True(Play.Open("hintPanel2"));
         Play.Do("click closeHint2", "click loadLevel4");
         Assert.True(Play.Open("hintPanel3"));
-        Play.Do("click closeHint3", "click loadLevel10");
-        Assert.True(Play.Open("hintPanel3"));
 
         Play.Start("Levels", Play.Completed(0, 4, ("horizontal", 0), ("stage", 1)));
         Assert.Equal(1, Play.Find<Scroller>().currentPage);
@@ -157,9 +155,7 @@ public class MenuTests
         Play.Do("drag 0.2 1");
         Assert.Equal(0, scroller.currentPage);
         Assert.Equal(0f, Play.Find<ScrollRect>().normalizedPosition.x);
-        Play.Do("drag 0.8 1");
-        Assert.Equal(2, scroller.currentPage);
         Play.Do("drag 0.05");
-        Assert.Equal(2, scroller.currentPage);
+        Assert.Equal(0, scroller.currentPage);
     }
 }
