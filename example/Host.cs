@@ -90,6 +90,10 @@ public static class Host
                 toggle.isOn = !toggle.isOn;
                 return "";
             case "drag":
+                if (Engine.FindAll<ScrollRect>().Count == 0)
+                {
+                    return "no pages to drag\n";
+                }
                 Drag(float.Parse(arg, CultureInfo.InvariantCulture), words.Length > 2 ? float.Parse(words[2], CultureInfo.InvariantCulture) : 0);
                 return "";
             case "key":

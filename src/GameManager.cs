@@ -837,6 +837,13 @@ public class GameManager : MonoBehaviour
     {
         float rowDiff = spawnManager.tileGap + spawnManager.tileLength;
         float colDiff = spawnManager.tileGap + spawnManager.tileWidth;
+        for (i = 0; i < numTiles; i++)
+        {
+            for (j = 0; j < 4; j++)
+            {
+                possiblePlayers[i, j] = -1;
+            }
+        }
         index = 0;
         for (i = 0; i < numTiles; i++)
         {

@@ -741,6 +741,7 @@ public class Levels : MonoBehaviour
                 if (prog >= 0.9f)
                 {
                     Advertisement.Show("video", new ShowOptions { resultCallback = closeBanner1 });
+                    yield break;
                 }
                 yield return null;
             }
@@ -755,6 +756,7 @@ public class Levels : MonoBehaviour
                 if (prog >= 0.9f)
                 {
                     Advertisement.Show("video", new ShowOptions { resultCallback = closeBanner2 });
+                    yield break;
                 }
                 yield return null;
             }
@@ -769,6 +771,7 @@ public class Levels : MonoBehaviour
                 if (prog >= 0.9f)
                 {
                     Advertisement.Show("video", new ShowOptions { resultCallback = closeBanner3 });
+                    yield break;
                 }
                 yield return null;
             }
@@ -788,6 +791,7 @@ public class Levels : MonoBehaviour
                 if (prog >= 0.9f)
                 {
                     Advertisement.Show("rewardedVideo", new ShowOptions { resultCallback = closeBanner1 });
+                    yield break;
                 }
                 yield return null;
             }
@@ -802,6 +806,7 @@ public class Levels : MonoBehaviour
                 if (prog >= 0.9f)
                 {
                     Advertisement.Show("rewardedVideo", new ShowOptions { resultCallback = closeBanner2 });
+                    yield break;
                 }
                 yield return null;
             }
@@ -815,7 +820,8 @@ public class Levels : MonoBehaviour
                 adSlider3.value = prog;
                 if (prog >= 0.9f)
                 {
-                    Advertisement.Show("video", new ShowOptions { resultCallback = closeBanner3 });
+                    Advertisement.Show("rewardedVideo", new ShowOptions { resultCallback = closeBanner3 });
+                    yield break;
                 }
                 yield return null;
             }

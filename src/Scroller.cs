@@ -60,7 +60,7 @@ public class Scroller : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
 			float decelerate = Mathf.Min(decelerationRate * Time.deltaTime, 1f);
 			_sr.normalizedPosition = Vector2.Lerp(_sr.normalizedPosition, _lerpTo, decelerate);
 			
-			if (Vector2.SqrMagnitude(_sr.normalizedPosition - _lerpTo) < 0.25f)
+			if (Vector2.SqrMagnitude(_sr.normalizedPosition - _lerpTo) < 0.0001f)
 			{
 				_sr.normalizedPosition = _lerpTo;
 				_lerp = false;

@@ -18,14 +18,14 @@ public class textAnimation : MonoBehaviour {
 	void FixedUpdate() {
 		if(GetComponent<Text>().fontSize < 50 && sizeIncreased == false) {
 			GetComponent<Text>().fontSize += fontSpeed;
-			if(GetComponent<Text>().fontSize == 50) {
+			if(GetComponent<Text>().fontSize >= 50) {
 				sizeIncreased = true;
 			}
 		}
 		else if(GetComponent<Text>().fontSize > 40 && sizeIncreased == true) {
 			GetComponent<Text>().fontSize -= fontSpeed;
 		}
-		if(sizeIncreased == true && GetComponent<Text>().fontSize == 40) {
+		if(sizeIncreased == true && GetComponent<Text>().fontSize <= 40) {
 			Color lerpColor = GetComponent<Text>().color;
 			lerpColor.a -= 0.5f * Time.deltaTime;
 			GetComponent<Text>().color = lerpColor;

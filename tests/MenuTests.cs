@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.Advertisements;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -123,13 +124,13 @@ public class MenuTests
         Assert.Empty(Advertisement.shown);
         Play.Start("Levels", Play.Completed(0, 4, ("horizontal", 0), ("stage", 1), ("numWon", 2), ("rewardAd", 0)));
         Play.Do("wait 4");
-        Assert.Contains("video", Advertisement.shown);
+        Assert.Equal(new[] { "video" }, Advertisement.shown);
         Assert.False(Play.Open("adScreen2"));
         Assert.Equal(0, PlayerPrefs.GetInt("numWon"));
         Assert.Equal(1, PlayerPrefs.GetInt("rewardAd"));
         Play.Start("Levels", Play.Completed(0, 4, ("horizontal", 0), ("stage", 1), ("numWon", 2), ("rewardAd", 2)));
         Play.Do("wait 4");
-        Assert.Contains("rewardedVideo", Advertisement.shown);
+        Assert.Equal(new[] { "rewardedVideo" }, Advertisement.shown);
     }
 
     [Fact]
@@ -145,6 +146,19 @@ public class MenuTests
         Play.Do("drag -0.2");
         Assert.Equal(0, scroller.currentPage);
         Assert.False(scroller.indicator1.activeSelf);
+
+        ScrollRect view = Play.Find<ScrollRect>();
+        PointerEventData data = new PointerEventData();
+        scroller.OnBeginDrag(data);
+        scroller.OnDrag(data);
+        view.normalizedPosition = new Vector2(0.2f, view.normalizedPosition.y);
+        scroller.OnEndDrag(data);
+        Engine.Frame(Host.Step);
+        Assert.InRange(view.normalizedPosition.x, 0.21f, 0.49f);
+        Assert.True(Play.Soon(() => view.normalizedPosition.x == 0.5f));
+
+        Play.Start("level1");
+        Assert.Contains("no pages to drag", Host.Do("drag 0.2"));
     }
 
     [Fact]

@@ -24,6 +24,14 @@ public class PrototypeTests
         Assert.Equal(1, gm.players[4]);
         Assert.Equal(1, Count(gm.enemies));
         Assert.False(gm.attackMode);
+
+        Play.Start(25, false, "Prototype0");
+        gm = Play.Find<GameManager>();
+        foreach (int tile in new[] { 7, 7, 2, 1, 3, 4, 7, 7, 2, 5, 8, 3, 3 })
+        {
+            Play.Do("click build", "tap " + tile);
+        }
+        Assert.Equal(2, gm.players[2]);
     }
 
     [Fact]

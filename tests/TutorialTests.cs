@@ -101,5 +101,8 @@ public class TutorialTests
         Assert.True(Play.Soon(() => message.fontSize == 40 && message.color.a < 1));
         Assert.True(Play.Soon(() => !gm.powerText.activeSelf));
         Assert.Equal(1, PlayerPrefs.GetInt("s1"));
+        gm.powerText.GetComponent<textAnimation>().fontSpeed = 3;
+        gm.powerDiscovered(5);
+        Assert.True(Play.Soon(() => !gm.powerText.activeSelf));
     }
 }
