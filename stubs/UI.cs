@@ -1,10 +1,11 @@
-// Stand-in for Unity's UI components (UnityEngine.UI): plain state, and the listeners a scene binds to buttons and toggles.
+// Stand-in for Unity's UI components (UnityEngine.UI): plain state, and the UnityEvent listeners a scene binds to buttons and toggles.
 using System;
 using System.Collections.Generic;
+using UnityEngine.Events;
 
-namespace UnityEngine.UI
+namespace UnityEngine.Events
 {
-    public class UIEvent
+    public class UnityEvent
     {
         readonly List<Action> calls = new List<Action>();
         public void AddListener(Action call) { calls.Add(call); }
@@ -17,7 +18,10 @@ namespace UnityEngine.UI
             }
         }
     }
+}
 
+namespace UnityEngine.UI
+{
     public class Text : Behaviour
     {
         public string text = "";
@@ -33,13 +37,13 @@ namespace UnityEngine.UI
     public class Button : Behaviour
     {
         public bool interactable = true;
-        public UIEvent onClick = new UIEvent();
+        public UnityEvent onClick = new UnityEvent();
     }
 
     public class Toggle : Behaviour
     {
         bool on = true;
-        public UIEvent onValueChanged = new UIEvent();
+        public UnityEvent onValueChanged = new UnityEvent();
 
         public bool isOn
         {
