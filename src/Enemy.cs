@@ -85,8 +85,6 @@ public class Enemy : MonoBehaviour
 
     public bool CheckNeighbor(GameObject attacker)
     {
-        int[] temp = new int[4];
-
         for (int i = 0; i < 4; i++)
         {
             if (gameManager.neighborPositions[attacker.GetComponent<Player>().playerNum, i] == enemyNum)

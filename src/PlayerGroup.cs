@@ -47,13 +47,13 @@ public class PlayerGroup : MonoBehaviour {
 				colDiff = spawnManager.tileGap + spawnManager.tileWidth;
 				int count = -1;
 				
-				x = rowDiff * ((float)spawnManager.numRows + 1) / 2.0f;
-				z = colDiff * ((float)spawnManager.numCols + 1) / 2.0f;
+				x = rowDiff * (spawnManager.numRows + 1) / 2.0f;
+				z = colDiff * (spawnManager.numCols + 1) / 2.0f;
 				
 				for (int i = 0; i < spawnManager.numRows; i++) {
 					x -= rowDiff;
 					for (int j = 0; j < spawnManager.numCols; j++) {
-						count = count + 1;
+						count++;
 						z -= colDiff;
 						
 						if (this.transform.position.x == x) {
@@ -63,7 +63,7 @@ public class PlayerGroup : MonoBehaviour {
 							}
 						}
 					}
-					z = colDiff * ((float)spawnManager.numCols + 1) / 2.0f;
+					z = colDiff * (spawnManager.numCols + 1) / 2.0f;
 				}
 				//update gameManager values
 				gameManager.allPlayers [playerNum] = this.gameObject;
@@ -250,9 +250,9 @@ public class PlayerGroup : MonoBehaviour {
 							//Similar logic as above is followed
 							if (gameManager.players [playerNum] < gameManager.maxHtPlayer [playerNum]) {
 								if(GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Default")){
-									(gameManager.strengthenPlayer.transform.parent).GetComponent<Animator> ().SetBool ("confirm", true);
-									(gameManager.strengthenPlayer.transform.parent).GetComponent<BoxCollider>().size -= new Vector3(0,0.51f, 0);
-									(gameManager.strengthenPlayer.transform.parent).GetComponent<BoxCollider>().center -= new Vector3(0,0.25f, 0);
+									gameManager.strengthenPlayer.transform.parent.GetComponent<Animator> ().SetBool ("confirm", true);
+									gameManager.strengthenPlayer.transform.parent.GetComponent<BoxCollider>().size -= new Vector3(0,0.51f, 0);
+									gameManager.strengthenPlayer.transform.parent.GetComponent<BoxCollider>().center -= new Vector3(0,0.25f, 0);
 									gameManager.strengthenPlayer.SetActive(false);
 								}else{
 									gameManager.playSound (8);
@@ -275,10 +275,10 @@ public class PlayerGroup : MonoBehaviour {
 			} else {          
 				//attack mode
 				//if attactEnable is enabled and the attackIntensity is not over the possible strength of the player
-				if (attackEnable && ((gameManager.totalAttacks) < spawnManager.pHt)) {
+				if (attackEnable && gameManager.totalAttacks < spawnManager.pHt) {
 					gameManager.attackingNeighbors [playerNum] = this.gameObject;			//assign player to this position
-					gameManager.attackIntensity [playerNum] = gameManager.attackIntensity [playerNum] + 1;
-					gameManager.totalAttacks = gameManager.totalAttacks + 1;
+					gameManager.attackIntensity [playerNum]++;
+					gameManager.totalAttacks++;
 
 					gameManager.playSound(1);
 					gameManager.players [playerNum]--;			//Attack the enemy - i.e. decrease the strength of the player by 1
@@ -292,8 +292,7 @@ public class PlayerGroup : MonoBehaviour {
 						gameManager.attacking.GetComponent <Attacker> ().increaseHt ();
 					} else {
 
-						int enemyNumTemp = gameManager.enemies[gameManager.attacked.GetComponent <EnemyGroup>().enemyNum];
-						Instantiate (attacker, new Vector3 (gameManager.attacked.transform.position.x, gameManager.attacked.transform.position.y + (0.5f * enemyNumTemp), gameManager.attacked.transform.position.z), Quaternion.identity);
+						Instantiate (attacker, new Vector3 (gameManager.attacked.transform.position.x, gameManager.attacked.transform.position.y + (0.5f * gameManager.enemies[gameManager.attacked.GetComponent <EnemyGroup>().enemyNum]), gameManager.attacked.transform.position.z), Quaternion.identity);
 						gameManager.attackerAdded = true;
 					}
 				} else if(!attackEnable){
@@ -302,7 +301,7 @@ public class PlayerGroup : MonoBehaviour {
 
 						gameManager.undo();
 					}
-				}else if (attackEnable && ((gameManager.totalAttacks) >= spawnManager.pHt)){
+				}else if (attackEnable && gameManager.totalAttacks >= spawnManager.pHt){
 
 					errorText.text = "You can't attack with a strength higher than your maximum possible strength (="+ spawnManager.pHt + ")";
 					gameManager.playSound (8);
