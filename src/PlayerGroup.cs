@@ -91,15 +91,15 @@ public class PlayerGroup : MonoBehaviour {
 				gameManager.attacking = null;
 				gameManager.newAttackEnemy = false;
 
-				int count2 = 0;
+				int playerCount = 0;
 				for (int i = 0; i < spawnManager.numRows * spawnManager.numCols; i++) {
 					if (gameManager.players [i] != 0) {
-						count2++;
+						playerCount++;
 					}
 				}
 				//if there are no buildings left (ie they have all been destroyed)
 				//the player wins
-				if (count2 == spawnManager.numRows * spawnManager.numCols - spawnManager.deleteTiles.GetLength (0)) {
+				if (playerCount == spawnManager.numRows * spawnManager.numCols - spawnManager.deleteTiles.GetLength (0)) {
 					gameManager.gameOver = true;
 					gameManager.winPanel ();
 				}
