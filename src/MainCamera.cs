@@ -21,7 +21,7 @@ public class MainCamera : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if(gameManager.boardSet && spawnManager.numRows == 4 & spawnManager.numCols == 4)
+        if(gameManager.boardSet && spawnManager.numRows == 4 && spawnManager.numCols == 4)
         {
             GetComponent<Camera>().orthographicSize = 8.0f;
         }
