@@ -88,8 +88,8 @@ public class GM2 : MonoBehaviour
         }
         numPowersDiscovered = PlayerPrefs.GetInt("numDiscovered" + level);
         strengthenMessage = PlayerPrefs.GetInt("s" + level) == 1;
-        playerPowers = new bool[5];
-        for (int i = 0; i < 5; i++)
+        playerPowers = new bool[powerNames.Length];
+        for (int i = 0; i < powerNames.Length; i++)
         {
             playerPowers[i] = PlayerPrefs.GetInt(powerNames[i]) == 1;
         }
@@ -563,7 +563,7 @@ public class GM2 : MonoBehaviour
         }
         winScreen.SetActive(true);
         PlayerPrefs.SetInt("numWon", PlayerPrefs.GetInt("numWon") + 1);
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < powerNames.Length; i++)
         {
             if (PlayerPrefs.GetInt("l" + level + "_" + i) == 1)
             {
@@ -787,7 +787,7 @@ public class GM2 : MonoBehaviour
     private int tileKind(int n)
     {
         int[][] special = { spawnManager.strengthenTiles, spawnManager.sNeighborTiles, spawnManager.restrictTiles };
-        for (int k = 0; k < 3; k++)
+        for (int k = 0; k < special.Length; k++)
         {
             if (System.Array.IndexOf(special[k], n) != -1)
             {
@@ -926,7 +926,7 @@ public class GM2 : MonoBehaviour
         infoOpened = !infoOpened;
         infoPanel.SetActive(infoOpened);
         infoText.text = "Defence level: " + enemyDefenceLevel;
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < powerNames.Length; i++)
         {
             if (PlayerPrefs.GetInt("l" + level + "_" + i) == 1)
             {
@@ -945,7 +945,7 @@ public class GM2 : MonoBehaviour
         pInfoOpened = !pInfoOpened;
         pInfoPanel.SetActive(pInfoOpened);
         pInfoText.text = "Attack level: " + PlayerPrefs.GetInt("aLevel", 1) + "\nDefence level: " + PlayerPrefs.GetInt("dLevel", 1);
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < powerNames.Length; i++)
         {
             if (playerPowers[i])
             {
@@ -959,7 +959,7 @@ public class GM2 : MonoBehaviour
         playSound(4);
         tileInfoPanel.SetActive(!tileInfoPanel.activeSelf);
         tileInfoText.text = "Discovered tiles:";
-        for (int k = 0; k < 3; k++)
+        for (int k = 0; k < tileNames.Length; k++)
         {
             if (tileFound[k])
             {
