@@ -29,9 +29,9 @@ public class tile2 : MonoBehaviour {
 			x = (rowDiff * (spawnManager.numRows + 1))/2;
 			z = (colDiff * (spawnManager.numCols + 1))/2;
 			int j = -1;
-			for(int i = 0; i < (spawnManager.numRows); i++) {
+			for(int i = 0; i < spawnManager.numRows; i++) {
 				x = x - rowDiff;
-				for(int k = 0; k < (spawnManager.numCols); k++) {
+				for(int k = 0; k < spawnManager.numCols; k++) {
 					j++;
 					z = z - colDiff;
 					if(transform.position.x == x && transform.position.z == z) {
@@ -75,9 +75,9 @@ public class tile2 : MonoBehaviour {
 		x = (rowDiff * (spawnManager.numRows + 1))/2;
 		z = (colDiff * (spawnManager.numCols + 1))/2;
 		int j = -1;
-		for(int i = 0; i < (spawnManager.numRows); i++) {
+		for(int i = 0; i < spawnManager.numRows; i++) {
 			x = x - rowDiff;
-			for(int k = 0; k < (spawnManager.numCols); k++) {
+			for(int k = 0; k < spawnManager.numCols; k++) {
 				j++;
 				z = z - colDiff;
 				if(transform.position.x == x && transform.position.z == z) {
