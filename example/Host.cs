@@ -90,11 +90,12 @@ public static class Host
                 toggle.isOn = !toggle.isOn;
                 return "";
             case "drag":
-                if (Engine.FindAll<ScrollRect>().Count == 0)
+                List<ScrollRect> views = Engine.FindAll<ScrollRect>();
+                if (views.Count == 0)
                 {
                     return "no pages to drag\n";
                 }
-                Drag(float.Parse(arg, CultureInfo.InvariantCulture), words.Length > 2 ? float.Parse(words[2], CultureInfo.InvariantCulture) : 0);
+                Drag(views[0], float.Parse(arg, CultureInfo.InvariantCulture), words.Length > 2 ? float.Parse(words[2], CultureInfo.InvariantCulture) : 0);
                 return "";
             case "key":
                 Input.Press(KeyCode.Escape);
@@ -133,9 +134,8 @@ public static class Host
     }
 
     /* moves the scroll view by dx of its normalized width over the given seconds */
-    static void Drag(float dx, float seconds)
+    static void Drag(ScrollRect view, float dx, float seconds)
     {
-        ScrollRect view = Engine.FindAll<ScrollRect>()[0];
         PointerEventData data = new PointerEventData();
         view.GetComponent<IBeginDragHandler>().OnBeginDrag(data);
         view.GetComponent<IDragHandler>().OnDrag(data);
